@@ -18,7 +18,7 @@ public class VibradorTelefono : IVibration
     public List<TimeSpan> Vibraciones { get; } = new();
     public bool IsSupported => true;
     public void Vibrate() => Vibrate(TimeSpan.FromMilliseconds(500));
-    public void Vibrate(TimeSpan duration) { lock (Vibraciones) Vibraciones.Add(duration); }
+    public void Vibrate(TimeSpan duration) => Vibraciones.Add(duration);
     public void Cancel() { }
 
     /// <summary>Plugs a data folder and a new vibrator into MAUI's FileSystem and Vibration.</summary>

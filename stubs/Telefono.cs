@@ -35,7 +35,7 @@ public class Telefono : IDispatcher, IDispatcherProvider
         PantallaCambiada += mostrar;
         Vibrador = VibradorTelefono.Conectar(carpetaDatos);
         hilo = new Thread(Bucle) { Name = "main" };
-        Despachar(Encender);
+        Dispatch(Encender);
         hilo.Start();
     }
 
@@ -78,34 +78,22 @@ public class Telefono : IDispatcher, IDispatcherProvider
         }
     }
 
-    public bool Despachar(Action accion)
-    {
-        try
-        {
-            cola.Add(accion);
-            return true;
-        }
-        catch (InvalidOperationException)
-        {
-            return false; // switched off
-        }
-    }
 
     /// <summary>Runs what was typed before the end of input, then stops the main thread.</summary>
     public void Apagar()
     {
-        Despachar(cola.CompleteAdding);
+        Dispatch(cola.CompleteAdding);
         hilo.Join();
     }
 
-    internal void Conectar(Element elemento)
+    private void Conectar(Element elemento)
     {
         elemento.Handler ??= new Manejador(this, contexto);
         redibujar = true;
     }
 
     /// <summary>One typed line: the answer to an open prompt, a number that taps, or "atras".</summary>
-    public void Escribir(string linea) => Despachar(() =>
+    public void Escribir(string linea) => Dispatch(() =>
     {
         redibujar = true;
         if (pregunta is { } abierta)
@@ -167,8 +155,7 @@ public class Telefono : IDispatcher, IDispatcherProvider
         }
         var barras = Android.Views.ActividadActual.Actividad.Window;
         texto.AppendLine($"Barras: estado {barras.StatusBarColor?.ToString() ?? "-"}, navegación {barras.NavigationBarColor?.ToString() ?? "-"}");
-        lock (Vibrador.Vibraciones)
-            texto.AppendLine($"Vibración: {(Vibrador.Vibraciones.Count > 0 ? $"{Vibrador.Vibraciones[^1].TotalMilliseconds} ms" : "-")}");
+        texto.AppendLine($"Vibración: {(Vibrador.Vibraciones.Count > 0 ? $"{Vibrador.Vibraciones[^1].TotalMilliseconds} ms" : "-")}");
         if (pregunta != null)
             texto.AppendLine($"** {pregunta.Title}: {pregunta.Message} [{pregunta.Placeholder}] (escribe y pulsa Intro; máximo {pregunta.MaxLength})");
         Pantalla = texto.ToString();
@@ -178,10 +165,21 @@ public class Telefono : IDispatcher, IDispatcherProvider
     private static double Tamaño(double pedido, double maximo) => pedido > 0 ? pedido : Math.Min(maximo, AnchoLibre);
 
     public bool IsDispatchRequired => Thread.CurrentThread != hilo;
-    public bool Dispatch(Action action) => Despachar(action);
+    public bool Dispatch(Action action)
+    {
+        try
+        {
+            cola.Add(action);
+            return true;
+        }
+        catch (InvalidOperationException)
+        {
+            return false; // switched off
+        }
+    }
     public bool DispatchDelayed(TimeSpan delay, Action action)
     {
-        Task.Delay(delay).ContinueWith(_ => Despachar(action));
+        Task.Delay(delay).ContinueWith(_ => Dispatch(action));
         return true;
     }
     public IDispatcherTimer CreateTimer() => throw new NotSupportedException();
@@ -190,7 +188,7 @@ public class Telefono : IDispatcher, IDispatcherProvider
     /// <summary>Lets awaits in the pages continue on the main loop.</summary>
     private class Contexto(Telefono telefono) : SynchronizationContext
     {
-        public override void Post(SendOrPostCallback d, object? state) => telefono.Despachar(() => d(state));
+        public override void Post(SendOrPostCallback d, object? state) => telefono.Dispatch(() => d(state));
     }
 
     /// <summary>The app's services, with the prompt that the screen answers under MAUI's DisplayPrompt key.</summary>
