@@ -26,13 +26,13 @@ public class Telefono : IDispatcher, IDispatcherProvider
 
     public VibradorTelefono Vibrador { get; }
     public string Pantalla { get; private set; } = "";
-    public event Action<string>? PantallaCambiada;
+    private readonly Action<string>? mostrar;
     public Window Ventana => ventana;
 
     /// <summary>Switches the phone on: its main thread starts the app with its data in carpetaDatos.</summary>
     public Telefono(string carpetaDatos, Action<string>? mostrar = null)
     {
-        PantallaCambiada += mostrar;
+        this.mostrar = mostrar;
         Vibrador = VibradorTelefono.Conectar(carpetaDatos);
         hilo = new Thread(Bucle) { Name = "main" };
         Dispatch(Encender);
@@ -77,7 +77,6 @@ public class Telefono : IDispatcher, IDispatcherProvider
             }
         }
     }
-
 
     /// <summary>Runs what was typed before the end of input, then stops the main thread.</summary>
     public void Apagar()
@@ -159,7 +158,7 @@ public class Telefono : IDispatcher, IDispatcherProvider
         if (pregunta != null)
             texto.AppendLine($"** {pregunta.Title}: {pregunta.Message} [{pregunta.Placeholder}] (escribe y pulsa Intro; máximo {pregunta.MaxLength})");
         Pantalla = texto.ToString();
-        PantallaCambiada?.Invoke(Pantalla);
+        mostrar?.Invoke(Pantalla);
     }
 
     private static double Tamaño(double pedido, double maximo) => pedido > 0 ? pedido : Math.Min(maximo, AnchoLibre);
