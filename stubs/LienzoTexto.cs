@@ -38,13 +38,10 @@ public class LienzoTexto : PictureCanvas, ICanvas
     /// <summary>Colours not in the table get the next free character, the same on every screen.</summary>
     private static char Caracter(Color color)
     {
-        lock (caracteres)
-        {
-            var clave = color.ToArgbHex();
-            if (!caracteres.TryGetValue(clave, out var caracter))
-                caracteres[clave] = caracter = Libres[Math.Min(caracteres.Count - 4, Libres.Length - 1)];
-            return caracter;
-        }
+        var clave = color.ToArgbHex();
+        if (!caracteres.TryGetValue(clave, out var caracter))
+            caracteres[clave] = caracter = Libres[Math.Min(caracteres.Count - 4, Libres.Length - 1)];
+        return caracter;
     }
 
     public new Color FillColor { set => relleno = Caracter(value); }

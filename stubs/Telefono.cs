@@ -19,6 +19,7 @@ public class Telefono : IDispatcher, IDispatcherProvider
     private readonly BlockingCollection<Action> cola = new();
     private readonly Thread hilo;
     private readonly List<View> tocables = new();
+    private readonly Action<string>? mostrar;
     private IMauiContext contexto = null!;
     private Window ventana = null!;
     private PromptArguments? pregunta;
@@ -26,7 +27,6 @@ public class Telefono : IDispatcher, IDispatcherProvider
 
     public VibradorTelefono Vibrador { get; }
     public string Pantalla { get; private set; } = "";
-    private readonly Action<string>? mostrar;
     public Window Ventana => ventana;
 
     /// <summary>Switches the phone on: its main thread starts the app with its data in carpetaDatos.</summary>
