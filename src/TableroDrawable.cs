@@ -50,8 +50,8 @@ public class TableroDrawable : IDrawable
     
     public bool UpdatePosition(int newHeadX, int newHeadY)
     {
-        // Detección de colisión: la cabeza chocó consigo misma
-        if (snakeParts.Any(p => p == (newHeadX, newHeadY)))
+        // Detección de colisión: la cabeza chocó consigo misma (la cola se aparta en este turno)
+        if (snakeParts.SkipLast(1).Any(p => p == (newHeadX, newHeadY)))
         {
             // Pierdes: vibración larga de 1000 ms
             Vibration.Vibrate(1000);

@@ -193,11 +193,14 @@ public partial class MainPage : ContentPage
     {
         dx = 0;
         dy = 0;
+        posx = 7;
+        posy = 7;
 
         drawable.ResetSnake(7, 7);
 
         // Crear un nuevo TableroDrawable para reiniciar todo el juego
         drawable = new TableroDrawable(15, 15, 7, 7);
+        TableroGraphics.Drawable = drawable;
     }
 
     protected override void OnAppearing()

@@ -55,14 +55,14 @@ public class TelefonoTests : IDisposable
     }
 
     /// <summary>
-    /// Steers to the apple from the drawn board, then turns the grown snake on itself, a quarter
-    /// turn each tick, until the name prompt opens.
+    /// Steers to two apples from the drawn board, then turns the grown snake on itself, a quarter
+    /// turn each tick, until the name prompt opens: five parts can't follow their tail round.
     /// </summary>
     private void JugarHastaPerder()
     {
         var cabeza = Jugar();
         bool horizontal = true;
-        while (Tablero()!.Sum(l => l.Count(c => c is '@' or 'o')) < 8)
+        while (Tablero()!.Sum(l => l.Count(c => c is '@' or 'o')) < 10)
         {
             var manzana = TableroDrawableTests.Buscar(Tablero()!, '*');
             if (horizontal ? cabeza.x == manzana.x : cabeza.y == manzana.y)
@@ -132,7 +132,7 @@ public class TelefonoTests : IDisposable
         Esperar("==== MenuPerder");
         telefono.Escribir("2");
 
-        Assert.Contains("1. Ana de los Sant: 1", Esperar(p => p.StartsWith("==== MainMenu") && p.Contains("1.")));
+        Assert.Contains("1. Ana de los Sant: 2", Esperar(p => p.StartsWith("==== MainMenu") && p.Contains("1.")));
     }
 
     [Fact]
