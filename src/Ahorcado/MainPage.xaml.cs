@@ -199,7 +199,7 @@ public partial class MainPage : ContentPage
         drawable.ResetSnake(7, 7);
 
         // Crear un nuevo TableroDrawable para reiniciar todo el juego
-        drawable = new TableroDrawable(15, 15, 7, 7);
+        drawable = new TableroDrawable(Filas, Columnas, 7, 7);
         TableroGraphics.Drawable = drawable;
     }
 
