@@ -23,10 +23,12 @@ public class TableroDrawableTests
     [Fact]
     public void MoverArrastraLaCola()
     {
-        Assert.True(tablero.UpdatePosition(8, 7));
+        // A step onto the apple would grow the snake instead.
+        var (x, y) = Buscar(Dibujo(tablero), '*') == (8, 7) ? (7, 8) : (8, 7);
+        Assert.True(tablero.UpdatePosition(x, y));
 
         var dibujo = Dibujo(tablero);
-        Assert.Equal("@oo.", $"{Celda(dibujo, 8, 7)}{Celda(dibujo, 7, 7)}{Celda(dibujo, 6, 7)}{Celda(dibujo, 5, 7)}");
+        Assert.Equal("@oo.", $"{Celda(dibujo, x, y)}{Celda(dibujo, 7, 7)}{Celda(dibujo, 6, 7)}{Celda(dibujo, 5, 7)}");
         Assert.Empty(vibrador.Vibraciones);
     }
 

@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Reflection;
 using Ahorcado;
 using Xunit;
@@ -7,9 +8,11 @@ public class TelefonoTests : IDisposable
 {
     private const string Arriba = "5", Abajo = "6", Izquierda = "7", Derecha = "8";
     private readonly string carpeta = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+    private readonly BlockingCollection<string> pantallas = new();
     private readonly Telefono telefono;
+    private string pantalla = "";
 
-    public TelefonoTests() => telefono = new Telefono(carpeta);
+    public TelefonoTests() => telefono = new Telefono(carpeta, pantallas.Add);
 
     public void Dispose()
     {
@@ -20,15 +23,15 @@ public class TelefonoTests : IDisposable
         telefono.Apagar();
     }
 
+    /// <summary>Reads each drawn screen in turn, so that no tick is missed, until one meets the condition.</summary>
     private string Esperar(Func<string, bool> condicion)
     {
-        var limite = DateTime.Now.AddSeconds(30);
-        while (!condicion(telefono.Pantalla))
+        while (!condicion(pantalla))
         {
-            Assert.True(DateTime.Now < limite, "No llegó la pantalla esperada:\n" + telefono.Pantalla);
-            Thread.Sleep(2);
+            Assert.True(pantallas.TryTake(out var siguiente, TimeSpan.FromSeconds(30)), "No llegó la pantalla esperada:\n" + pantalla);
+            pantalla = siguiente;
         }
-        return telefono.Pantalla;
+        return pantalla;
     }
 
     private string Esperar(string texto) => Esperar(p => p.Contains(texto));
@@ -36,7 +39,7 @@ public class TelefonoTests : IDisposable
     /// <summary>The board on the game screen, or null on another screen.</summary>
     private string[]? Tablero()
     {
-        var lineas = telefono.Pantalla.Split('\n');
+        var lineas = pantalla.Split('\n');
         return lineas[0] == "==== MainPage ====" ? lineas[1..16] : null;
     }
 
@@ -58,7 +61,8 @@ public class TelefonoTests : IDisposable
     /// Steers to two apples from the drawn board, then turns the grown snake on itself, a quarter
     /// turn each tick, until the name prompt opens: five parts can't follow their tail round.
     /// </summary>
-    private void JugarHastaPerder()
+    /// <returns>The score: one for each part that the snake has grown.</returns>
+    private int JugarHastaPerder()
     {
         var cabeza = Jugar();
         bool horizontal = true;
@@ -73,12 +77,13 @@ public class TelefonoTests : IDisposable
             cabeza = EsperarQueLaCabezaSeMueva(cabeza);
         }
         var giros = horizontal ? new[] { Arriba, Izquierda, Abajo, Derecha } : [Derecha, Arriba, Izquierda, Abajo];
-        for (int i = 0; !telefono.Pantalla.Contains("** Nombre"); i++)
+        for (int i = 0; !pantalla.Contains("** Nombre"); i++)
         {
             Assert.True(i < 12);
             telefono.Escribir(giros[i % 4]);
             cabeza = EsperarQueLaCabezaSeMueva(cabeza);
         }
+        return Tablero()!.Sum(l => l.Count(c => c is '@' or 'o')) / 2 - 3;
     }
 
     [Fact]
@@ -115,24 +120,24 @@ public class TelefonoTests : IDisposable
         Assert.Equal((cabeza.x + 1) % 15, siguiente.x);
 
         telefono.Escribir("1"); // the pad's up button, under its arrow
-        cabeza = EsperarQueLaCabezaSeMueva(siguiente);
-        cabeza = EsperarQueLaCabezaSeMueva(cabeza);
-        Assert.Equal(siguiente.x, cabeza.x);
-        Assert.True(cabeza.y < siguiente.y);
+        // A tick queued before the key still takes the head right; its first step off the row is up.
+        while (cabeza.y == siguiente.y && !pantalla.Contains("** "))
+            cabeza = EsperarQueLaCabezaSeMueva(cabeza);
+        Assert.Equal(siguiente.y - 1, cabeza.y);
     }
 
     [Fact]
     public void PerderConNombreGuardaLaPuntuacionQueElMenuMuestra()
     {
         Esperar("==== MainMenu");
-        JugarHastaPerder();
-        Assert.Contains("Vibración: 1000 ms", telefono.Pantalla);
+        var puntos = JugarHastaPerder();
+        Assert.Contains("Vibración: 1000 ms", pantalla);
 
         telefono.Escribir("Ana de los Santos Pérez");
         Esperar("==== MenuPerder");
         telefono.Escribir("2");
 
-        Assert.Contains("1. Ana de los Sant: 2", Esperar(p => p.StartsWith("==== MainMenu") && p.Contains("1.")));
+        Assert.Contains($"1. Ana de los Sant: {puntos}", Esperar(p => p.StartsWith("==== MainMenu") && p.Contains("1.")));
     }
 
     [Fact]
@@ -155,7 +160,7 @@ public class TelefonoTests : IDisposable
     {
         Esperar("==== MainMenu");
         Jugar();
-        Assert.Contains("Barras: estado #FF000000, navegación #FF000000", telefono.Pantalla);
+        Assert.Contains("Barras: estado #FF000000, navegación #FF000000", pantalla);
 
         telefono.Escribir("atras");
 
